@@ -33,8 +33,9 @@ namespace StreamTv2.Plugin
             {
                 // The key must match the one read in the constructor, or the saved port is never
                 // shown.
-                layer.GetSetting("StreamTv.Http.Port").Value = httpServerPort.ToString();
-                layer.GetSetting("StreamTv.Http.Port").Persist();
+                Setting setting = layer.GetSetting("StreamTv.Http.Port");
+                setting.Value = httpServerPort.ToString();
+                setting.Persist();
             }
         }
 

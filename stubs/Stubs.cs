@@ -48,14 +48,11 @@ namespace TvDatabase
 
     public class TvBusinessLayer
     {
-        private static Dictionary<string, Setting> settings = new Dictionary<string, Setting>();
-
+        // Each call reads a new copy, as the host's database does.
         public Setting GetSetting(string name, string defaultValue = "")
         {
             string file = name + ".setting";
-            if (!settings.ContainsKey(name))
-                settings[name] = new Setting { file = file, Value = File.Exists(file) ? File.ReadAllText(file) : defaultValue };
-            return settings[name];
+            return new Setting { file = file, Value = File.Exists(file) ? File.ReadAllText(file) : defaultValue };
         }
     }
 }
