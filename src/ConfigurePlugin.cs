@@ -78,15 +78,15 @@ namespace StreamTv2.Plugin
             this.labelHttpServerPort.Size = new System.Drawing.Size(60, 13);
             this.labelHttpServerPort.TabIndex = 0;
             this.labelHttpServerPort.Text = "Server Port";
-            base.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-            base.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            base.Controls.Add(this.groupBoxHttpServer);
-            base.Controls.Add(this.buttonSave);
-            base.Name = "ConfigurePlugin";
-            base.Size = new System.Drawing.Size(470, 420);
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Controls.Add(this.groupBoxHttpServer);
+            this.Controls.Add(this.buttonSave);
+            this.Name = "ConfigurePlugin";
+            this.Size = new System.Drawing.Size(470, 420);
             this.groupBoxHttpServer.ResumeLayout(false);
             this.groupBoxHttpServer.PerformLayout();
-            base.ResumeLayout(false);
+            this.ResumeLayout(false);
         }
     }
 }
